@@ -75,7 +75,10 @@ namespace UnityEngine
 			Vector2 p = circle.transform.position;
 			float r = Radius(circle);
 			if (b is CircleCollider2D other)
-				return (p - (Vector2)other.transform.position).sqrMagnitude < (r + Radius(other)) * (r + Radius(other));
+			{
+				float reach = r + Radius(other);
+				return (p - (Vector2)other.transform.position).sqrMagnitude < reach * reach;
+			}
 			BoxCollider2D box = (BoxCollider2D)b;
 			Vector2 d = p - ((Vector2)box.transform.position + box.offset);
 			float dx = Math.Max(Math.Abs(d.x) - box.size.x / 2f, 0f), dy = Math.Max(Math.Abs(d.y) - box.size.y / 2f, 0f);
