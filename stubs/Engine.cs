@@ -235,13 +235,18 @@ namespace UnityEngine
 			Each(b => Send(b, "OnRenderImage", screen, screen));
 		}
 
-		// Skips scripts whose object was deactivated or destroyed earlier in the same pass.
 		private static void Each(Action<MonoBehaviour> message)
 		{
 			foreach (GameObject go in GameObject.scene.ToArray())
-				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
-					if (go.activeSelf)
-						message(b);
+				Each(go, message);
+		}
+
+		// Skips scripts whose object was deactivated or destroyed earlier in the same pass.
+		internal static void Each(GameObject go, Action<MonoBehaviour> message)
+		{
+			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
+				if (go.activeSelf)
+					message(b);
 		}
 
 		// Calls a message by name, as Unity does, when the script declares it.

@@ -57,9 +57,7 @@ namespace UnityEngine
 						contacts.Remove((a, b));
 					else if (contacts.Add((a, b)))
 						foreach ((Collider2D self, Collider2D other) in new[] { (a, b), (b, a) })
-							foreach (MonoBehaviour s in self.gameObject.components.OfType<MonoBehaviour>().ToArray())
-								if (self.gameObject.activeSelf)
-									Engine.Send(s, "OnTriggerEnter2D", other);
+							Engine.Each(self.gameObject, s => Engine.Send(s, "OnTriggerEnter2D", other));
 				}
 		}
 
