@@ -41,8 +41,12 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			List<Component> all = GameObject.scene.Where(g => g.activeSelf).SelectMany(g => g.components).ToList();
+			HashSet<GameObject> moving = new HashSet<GameObject>();
 			foreach (Rigidbody2D body in all.OfType<Rigidbody2D>())
+			{
 				body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
+				moving.Add(body.gameObject);
+			}
 
 			Collider2D[] colliders = all.OfType<Collider2D>().ToArray();
 			for (int i = 0; i < colliders.Length; i++)
@@ -51,7 +55,7 @@ namespace UnityEngine
 					Collider2D a = colliders[i], b = colliders[j];
 					// An object deactivated earlier in this pass gets no further messages.
 					if (!a.gameObject.activeSelf || !b.gameObject.activeSelf || a.gameObject == b.gameObject || !a.isTrigger && !b.isTrigger
-						|| a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null)
+						|| !moving.Contains(a.gameObject) && !moving.Contains(b.gameObject))
 						continue;
 					if (!Touch(a, b))
 						contacts.Remove((a, b));
