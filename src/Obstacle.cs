@@ -7,6 +7,7 @@ public class Obstacle : MonoBehaviour
 	public Rigidbody2D body;
 
 	private Transform ctransform;
+	private float currentSpeed;
 
 	public float minScale = 0.5f;
 	public float maxScale = 2f;
@@ -18,12 +19,13 @@ public class Obstacle : MonoBehaviour
 		// Called again on every reuse from the pool, so each spawn gets a fresh scale and angle.
 		ctransform.localScale = Vector3.one * Random.Range(minScale, maxScale);
 
+		currentSpeed = rotationSpeed;
 		if (rotationSpeed > 0f)
-			rotationSpeed = Random.Range(-rotationSpeed, rotationSpeed) * 100f;
+			currentSpeed = Random.Range(-rotationSpeed, rotationSpeed) * 100f;
 
 		ctransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, Random.Range(0f, 360f)));
 
-		if (rotationSpeed != 0f)
+		if (currentSpeed != 0f)
 			StartCoroutine(rotator());
 	}
 
@@ -36,7 +38,7 @@ public class Obstacle : MonoBehaviour
 	{
 		while (true)
 		{
-			ctransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, ctransform.localRotation.eulerAngles.z + rotationSpeed * Time.deltaTime));
+			ctransform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, ctransform.localRotation.eulerAngles.z + currentSpeed * 0.1f));
 			yield return new WaitForSeconds(0.1f);
 		}
 	}

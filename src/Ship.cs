@@ -90,7 +90,10 @@ public class Ship : MonoBehaviour
 
 	void OnTriggerEnter2D(Collider2D c)
 	{
-		// DESTROYED
+		// DESTROYED, once: the menu is already up after the first hit.
+		if (Menu.menu.clickToPlay)
+			return;
+
 		explosionSfx.Play();
 
 		Menu.menu.GameOver();

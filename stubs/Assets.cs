@@ -35,6 +35,9 @@ namespace UnityEngine
 		public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
 		{
 		}
+
+		public static RenderTexture GetTemporary(int width, int height, int depth, RenderTextureFormat format) => new RenderTexture(width, height, depth, format);
+		public static void ReleaseTemporary(RenderTexture texture) => DestroyImmediate(texture);
 	}
 
 	public static class Graphics

@@ -139,6 +139,21 @@ public class GameTests
 		Vector2 velocity = Ship.velocity;
 		Program.Run("none", 0.02f);
 		Assert.Equal(before.y + velocity.y * Time.deltaTime, obstacles[0].transform.position.y, 4);
+
+		// Each reuse spins at a fresh speed, at most rotationSpeed * 100 degrees a second either way.
+		ObjectPool pool = new ObjectPool(Map.map.moonPrefab);
+		float[] turns = new float[20];
+		for (int i = 0; i < turns.Length; i++)
+		{
+			GameObject moon = pool.Get();
+			moon.SetActive(true);
+			float z = moon.transform.localRotation.eulerAngles.z;
+			Program.Run("none", 0.12f);
+			turns[i] = (moon.transform.localRotation.eulerAngles.z - z + 540f) % 360f - 180f;
+			PoolObject.Destroy(moon);
+		}
+		Assert.All(turns, t => Assert.InRange(t, -10.01f, 10.01f));
+		Assert.True(turns.Skip(10).Max() - turns.Skip(10).Min() > 1f);
 	}
 
 	[Fact]
@@ -183,6 +198,7 @@ public class GameTests
 		Play();
 		Ship.score = 30;
 		Spawn(Map.map.asteroidPrefab, Vector3.zero);
+		Spawn(Map.map.moonPrefab, Vector3.zero);
 		Program.Run("none", 0.02f);
 
 		Menu menu = Menu.menu;

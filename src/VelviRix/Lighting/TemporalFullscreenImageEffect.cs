@@ -88,10 +88,13 @@ namespace VelviRix.Lighting
 			// current frame by _Temporality.
 			effectMat.SetTexture("_LastTex", last);
 			effectMat.SetTexture("_MainTex", src);
-			Graphics.Blit(src, dst, effectMat, pass);
-			// Copies this frame's result into the history buffer after drawing, so the next frame
-			// reads it as the last frame.
-			Graphics.Blit(dst, last);
+			// Draws into a temporary texture, as dst is null when drawing to the screen, then shows it
+			// and copies it into the history buffer, so the next frame reads it as the last frame.
+			RenderTexture result = RenderTexture.GetTemporary(Screen.width, Screen.height, 0, RenderTextureFormat.ARGB32);
+			Graphics.Blit(src, result, effectMat, pass);
+			Graphics.Blit(result, dst);
+			Graphics.Blit(result, last);
+			RenderTexture.ReleaseTemporary(result);
 		}
 	}
 }
