@@ -22,7 +22,7 @@ public class Sun : MonoBehaviour
 		ctransform = transform;
 		// An HSV color scaled by 5, so each channel can reach 5; UpdateColoring relies on this
 		// range.
-		color = (Vector3)((Vector4)Random.ColorHSV(0f, 1f, 0f, 1f, 0.2f, 1f) * 5f);
+		color = (Vector4)Random.ColorHSV(0f, 1f, 0f, 1f, 0.2f, 1f) * 5f;
 	}
 
 	void OnDisable()
