@@ -109,7 +109,7 @@ public class Map : MonoBehaviour
 	{
 		// Slowly cycling hue phase from wall-clock milliseconds; the modulo keeps the float small
 		// enough for sin and cos to stay precise.
-		float t = (float)(System.DateTime.Now.Ticks / 10000 * 1.983e-5 % 4096);
+		float t = (float)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond * 1.983e-5 % 4096);
 		Vector3 hswz = new Vector3(Mathf.Sin(t), Mathf.Cos(t), -Mathf.Sin(t)) * 0.5f + Vector3.one * 0.5f;
 
 		Vector3 luminswz = Ship.luminance;
