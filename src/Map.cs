@@ -110,20 +110,20 @@ public class Map : MonoBehaviour
 		// Slowly cycling hue phase from wall-clock milliseconds; the modulo keeps the float small
 		// enough for sin and cos to stay precise.
 		float t = (float)(System.DateTime.Now.Ticks / System.TimeSpan.TicksPerMillisecond * 1.983e-5 % 4096);
-		Vector3 hswz = new Vector3(Mathf.Sin(t), Mathf.Cos(t), -Mathf.Sin(t)) * 0.5f + Vector3.one * 0.5f;
+		Vector3 hue = new Vector3(Mathf.Sin(t), Mathf.Cos(t), -Mathf.Sin(t)) * 0.5f + Vector3.one * 0.5f;
 
-		Vector3 luminswz = Ship.luminance;
-		float mag = luminswz.magnitude;
+		Vector3 luminance = Ship.luminance;
+		float mag = luminance.magnitude;
 		// Dims the star background as the sun's light grows, clamped at zero; with magnitude 5
 		// this gives 0.5 - 0.2 = 0.3.
 		float mul = Mathf.Max(0f, 0.5f - mag * 0.04f);
 		// Moves halfway toward the target on each call, so the tint eases in over several updates.
 		starsBackground.SetColor("_MainColor", Color.Lerp(new Color(mul, mul, mul), starsBackground.GetColor("_MainColor"), 0.5f));
-		ditherEffect.param2 = (luminswz * 0.04f);
+		ditherEffect.param2 = (luminance * 0.04f);
 
-		luminswz += hswz * 0.5f;
-		luminswz.Normalize();
-		ditherEffect.param3 = luminswz;
+		luminance += hue * 0.5f;
+		luminance.Normalize();
+		ditherEffect.param3 = luminance;
 
 		ditherEffect.UpdateParams();
 	}
