@@ -65,15 +65,15 @@ namespace VelviRix.Lighting
 			effectMat.SetVector("_Param1", param1);
 		}
 
-		public void SetParam2(Vector3 p1)
+		public void SetParam2(Vector3 p2)
 		{
-			param2 = p1;
+			param2 = p2;
 			effectMat.SetVector("_Param2", param2);
 		}
 
-		public void SetParam3(Vector3 p1)
+		public void SetParam3(Vector3 p3)
 		{
-			param3 = p1;
+			param3 = p3;
 			effectMat.SetVector("_Param3", param3);
 		}
 
