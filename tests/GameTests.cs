@@ -7,7 +7,8 @@ using Object = UnityEngine.Object;
 // The engine state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job, each on a scene built by the start's own builders and driven by frames.
+// One test for each thing the game does, each on a scene built by the start's own builders and
+// driven by frames.
 public class GameTests
 {
 	public GameTests()
